@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Sound : CV {
+
+	public AudioClip Decision;
+	public AudioClip Cancel;
+
+}

@@ -1,0 +1,202 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class Enemy6 : EnemyBase
+{
+    private List<GameObject> _Prefabs;
+
+    private UnityEngine.Vector3 _InitPosition;
+
+    private UnityEngine.Vector3 _MovePosition;
+
+    private UnityEngine.Vector3 _TargetPosition;
+
+    void Awake()
+    {
+        _InitPosition = this.gameObject.transform.position;
+        _Prefabs = new List<GameObject>();
+        Stage = 6;
+    }
+
+    /// <summary>
+    /// 129、136、143、150、157、164
+    /// </summary>
+    public int[] Esct_Pts = new int[] { 129, 136, 143, 150, 157, 164 };
+
+    public int[] Damage_Pts = new int[] { 129, 1000};
+
+    override
+    public void Wave1()
+    {
+        if (!initWave1)
+        {
+            Debug.Log("W31");
+            this.transform.position = _InitPosition;
+            initWave1 = true;
+            _Flame = 0;
+            if (CurrentBulletHellObject != null)
+            {
+                Destroy(CurrentBulletHellObject);
+                Destroy(UbhObjectPool.Instance.gameObject);
+            }
+            CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage5/Wave2/Pattern2"), this.transform.position, Quaternion.identity) as GameObject;
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            {
+                s.Ecstasy = Esct_Pts[0];
+                s.Damage = Damage_Pts[0];
+            }
+        }
+
+        if (_Flame >= 600)
+        {
+            _Flame = 0;
+
+        }
+
+    }
+    override
+    public void Wave2()
+    {
+        if (!initWave2)
+        {
+            Debug.Log("W32");
+            this.transform.position = _InitPosition;
+            initWave2 = true;
+            _Flame = 0;
+            if (CurrentBulletHellObject != null)
+            {
+                Destroy(CurrentBulletHellObject);
+                Destroy(UbhObjectPool.Instance.gameObject);
+            }
+            CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage6/Wave2/Pattern2"), this.transform.position, Quaternion.identity) as GameObject;
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            {
+                s.Ecstasy = Esct_Pts[1];
+                s.Damage = Damage_Pts[0];
+            }
+        }
+
+        if (_Flame >= 600)
+        {
+            _Flame = 0;
+
+        }
+
+    }
+    override
+    public void Wave3()
+    {
+        if (!initWave3)
+        {
+            Debug.Log("W33");
+            this.transform.position = _InitPosition;
+            initWave3 = true;
+            if (CurrentBulletHellObject != null)
+            {
+                Destroy(CurrentBulletHellObject);
+                Destroy(UbhObjectPool.Instance.gameObject);
+            }
+            CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage6/Wave5/Pattern5"), this.transform.position, Quaternion.identity) as GameObject;
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            {
+                s.Ecstasy = Esct_Pts[2];
+                s.Damage = Damage_Pts[0];
+            }
+        }
+
+        if (_Flame >= 600)
+        {
+            _Flame = 0;
+
+        }
+
+    }
+    override
+    public void Wave4()
+    {
+        if (!initWave4)
+        {
+            Debug.Log("W34");
+            this.transform.position = _InitPosition;
+            initWave4 = true;
+            _Flame = 0;
+
+            if (CurrentBulletHellObject != null)
+            {
+                Destroy(CurrentBulletHellObject);
+                Destroy(UbhObjectPool.Instance.gameObject);
+            }
+            CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage5/Wave6/Pattern6"), this.transform.position, Quaternion.identity) as GameObject;
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            {
+                s.Ecstasy = Esct_Pts[3];
+                s.Damage = Damage_Pts[0];
+            }
+        }
+
+        if (_Flame >= 600)
+        {
+            _Flame = 0;
+
+        }
+
+
+    }
+    override
+    public void Wave5()
+    {
+        if (!initWave5)
+        {
+            Debug.Log("W35");
+            this.transform.position = _InitPosition;
+            initWave5 = true;
+            _Flame = 0;
+            if (CurrentBulletHellObject != null)
+            {
+                Destroy(CurrentBulletHellObject);
+                Destroy(UbhObjectPool.Instance.gameObject);
+            }
+            CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage6/Wave3/Pattern3"), this.transform.position, Quaternion.identity) as GameObject;
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            {
+                s.Ecstasy = Esct_Pts[4];
+                s.Damage = Damage_Pts[0];
+            }
+        }
+
+        if (_Flame >= 600)
+        {
+            _Flame = 0;
+
+        }
+    }
+    override
+    public void Wave6()
+    {
+        if (!initWave6)
+        {
+            Debug.Log("W36");
+            this.transform.position = _InitPosition;
+            initWave6 = true;
+            _Flame = 0;
+            if (CurrentBulletHellObject != null)
+            {
+                Destroy(CurrentBulletHellObject);
+                Destroy(UbhObjectPool.Instance.gameObject);
+            }
+            CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage6/Wave4/Pattern4"), this.transform.position, Quaternion.identity) as GameObject;
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            {
+                s.Ecstasy = Esct_Pts[5];
+                s.Damage = Damage_Pts[0];
+                s.Damage_Rate = Damage_Pts[1];
+            }
+        }
+
+        if (_Flame >= 600)
+        {
+            _Flame = 0;
+
+        }
+    }
+}
