@@ -22,10 +22,12 @@ public class TimerManager : MonoBehaviour {
 		
 		this.UpdateAsObservable().Where(_ => Time.Value > 0 && UnityEngine.Time.timeScale > 0 && _Hero.IsDead.Value == false).Subscribe(_ =>
         {
+			Time.Value--;
         }).AddTo(gameObject);
 		
 		//通常の経過時間
 		Time.Subscribe(x => {
+			_Text.text = Mathf.CeilToInt(x / 30f).ToString();
 		});
 		
 		//制限時間切れ

@@ -1,0 +1,48 @@
+// The start: `dotnet run --project example [--debug]`, then typed commands (see README).
+using System;
+using System.IO;
+using System.Linq;
+
+public static class Program
+{
+    const string Help = "commands: tap [X Y] | click PATH | type PATH TEXT | wait [N] | show | quit";
+
+    public static void Main(string[] args)
+    {
+        Game.Start(Path.Combine(Environment.CurrentDirectory, "player.prefs"), args.Contains("--debug"));
+        Console.WriteLine(Help);
+        Console.Write(Game.Show());
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0)
+            {
+                continue;
+            }
+            switch (words[0])
+            {
+                case "tap":
+                    Game.Tap(words.Length > 2 ? float.Parse(words[1]) : 0, words.Length > 2 ? float.Parse(words[2]) : 0);
+                    break;
+                case "click":
+                    Console.WriteLine(Game.Click(words[1]));
+                    break;
+                case "type":
+                    Console.WriteLine(Game.Type(words[1], words.Length > 2 ? words[2] : ""));
+                    break;
+                case "wait":
+                    Game.Wait(words.Length > 1 ? int.Parse(words[1]) : 1);
+                    break;
+                case "show":
+                    Console.Write(Game.Show());
+                    break;
+                case "quit":
+                    return;
+                default:
+                    Console.WriteLine(Help);
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// PlayerPrefsのキー（名前をそのままキーに使う）
+/// </summary>
+public enum KEY
+{
+    CLEAR_SEQUENCE
+}

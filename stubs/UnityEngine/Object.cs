@@ -1,0 +1,118 @@
+// Stand-in for UnityEngine.Object (engine not available here): names, "destroyed equals null", Destroy, Instantiate, finds.
+using System;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        static int lastId;
+        [NonSerialized] internal bool destroyed;
+        [NonSerialized] readonly int id = ++lastId;
+        [NonSerialized] string objectName;
+
+        public virtual string name
+        {
+            get { return objectName; }
+            set { objectName = value; }
+        }
+
+        public int GetInstanceID()
+        {
+            return id;
+        }
+
+        public override string ToString()
+        {
+            return name + " (" + GetType().Name + ")";
+        }
+
+        public override bool Equals(object other)
+        {
+            return ReferenceEquals(this, other);
+        }
+
+        public override int GetHashCode()
+        {
+            return id;
+        }
+
+        static bool Alive(Object o)
+        {
+            return !(o is null) && !o.destroyed;
+        }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool la = Alive(a), lb = Alive(b);
+            return la && lb ? ReferenceEquals(a, b) : la == lb;
+        }
+
+        public static bool operator !=(Object a, Object b)
+        {
+            return !(a == b);
+        }
+
+        public static implicit operator bool(Object o)
+        {
+            return Alive(o);
+        }
+
+        public static void Destroy(Object obj)
+        {
+            EngineHost.QueueDestroy(obj);
+        }
+
+        public static Object Instantiate(Object original)
+        {
+            return EngineHost.Clone(original, false, Vector3.zero, Quaternion.identity);
+        }
+
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            return EngineHost.Clone(original, true, position, rotation);
+        }
+
+        public static T Instantiate<T>(T original) where T : Object
+        {
+            return (T)EngineHost.Clone(original, false, Vector3.zero, Quaternion.identity);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            var go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null)
+            {
+                go.transform.root.gameObject.dontDestroy = true;
+            }
+        }
+
+        public static Object FindObjectOfType(Type type)
+        {
+            foreach (var go in EngineHost.objects)
+            {
+                if (!go.destroyed && go.activeInHierarchy)
+                {
+                    foreach (var c in go.comps)
+                    {
+                        if (type.IsInstanceOfType(c))
+                        {
+                            return c;
+                        }
+                    }
+                }
+            }
+            return null;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object
+        {
+            return (T)FindObjectOfType(typeof(T));
+        }
+    }
+
+    public enum Space
+    {
+        World,
+        Self
+    }
+}
