@@ -1,0 +1,94 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// jobs 7 and 8
+public class StoryAndMenuTests
+{
+    static void Catch(long ecstasy)
+    {
+        var go = Object.Instantiate(Resources.Load("Prefabs/tama_k"), Hero.Instance.transform.position, Quaternion.identity) as GameObject;
+        go.GetComponent<EnemyAttackBase>().Ecstasy = ecstasy;
+        Game.Wait(1);
+    }
+
+    static bool Interactable(string path)
+    {
+        return Game.Find(path).GetComponent<Button>().interactable;
+    }
+
+    [Fact]
+    public void TimeUpPlaysNewWavesStoryThenMenuCountsUpSavedPoints()
+    {
+        Play.StartRound(("Point", "500"), ("HPLevel", 1000));
+        Catch(1200);
+        Assert.Equal(1320, AdventureManager_Fix.Instance.GetEcstacyPoint.Value);
+        TimerManager.Time.Value = 1;
+        Play.Until(() => Game.Window() == "Adventure", 5);
+        Game.Wait(1);
+
+        Assert.Equal("魔王ビンカーン", Play.Text("Adventure/Shaker/NameBox/Name"));
+        Assert.StartsWith("<size=50>", Play.Text("Adventure/Shaker/Message"));
+        Assert.Contains("don", EngineHost.SoundLog);
+        Assert.Matches("animations:.* Shake", Game.Show());
+        int taps = 0;
+        for (; Game.Window() == "Adventure"; taps++)
+        {
+            Game.Tap();
+        }
+        Assert.Equal(13, taps);
+        Assert.Equal("Menu", Game.Window());
+        Assert.Equal(6, PlayerPrefs.GetInt(KEY.CLEAR_SEQUENCE.ToString()));
+        Assert.Equal(1, PlayerPrefs.GetInt("Stage1Clear"));
+        Assert.Equal(0, PlayerPrefs.GetInt("Stage2Clear"));
+        Assert.Equal("540", PlayerPrefs.GetString("Point"));
+
+        Play.Until(() => MinePointManager.Instance.SubtractionPoint.Value > 0, 70);
+        Game.Wait(5);
+        Assert.InRange(long.Parse(Play.Text("Menu/MinePoints")), 501, 539);
+        Game.Tap();
+        Assert.Equal("540", Play.Text("Menu/MinePoints"));
+        Assert.Equal(0, MinePointManager.Instance.SubtractionPoint.Value);
+    }
+
+    [Fact]
+    public void RoundThatReachedNothingNewGoesStraightToMenu()
+    {
+        Play.StartRound(("HPLevel", 1000), (KEY.CLEAR_SEQUENCE.ToString(), 6));
+        Catch(1200);
+        TimerManager.Time.Value = 1;
+        Play.Until(() => Game.Window() == "Menu", 5);
+    }
+
+    [Fact]
+    public void MenuOpensWindowsAfterCountUpAndRetryStartsRoundWithBoughtLevels()
+    {
+        Play.StartRound(("Point", "1000"), ("HPLevel", 3), ("HPPtsBuyCount", 2), (KEY.CLEAR_SEQUENCE.ToString(), 36));
+        Catch(1000);
+        TimerManager.Time.Value = 1;
+        Play.Until(() => MinePointManager.Instance.SubtractionPoint.Value > 0, 100);
+        Game.Click("Library");
+        Assert.Equal("Menu", Game.Window());
+        Play.Until(() => MinePointManager.Instance.SubtractionPoint.Value == 0, 100);
+
+        Game.Click("Library");
+        Assert.Equal("Library", Game.Window());
+        Game.Click("Library/Back");
+        Game.Click("Shop");
+        Assert.Equal("Shop", Game.Window());
+        Game.Click("Shop/Back");
+        Assert.Equal("Menu", Game.Window());
+
+        AppC.ItemStore.SetItemCount("status_hp", 1);
+        Game.Click("Retry");
+        AppC.ItemStore.SetItemCount("status_hp", 0);
+        Assert.Equal("Field", Game.Window());
+        Assert.Equal(13, Hero.Instance.HPLevel.Value);
+        Assert.Equal(34, Hero.Instance.MaxHp.Value);
+        Assert.Equal(TimerManager.INIT, TimerManager.Time.Value);
+        Assert.Equal(1, PlayerPrefs.GetInt("ShowResult"));
+        Assert.True(Game.Find("StartWindow").activeSelf);
+        Assert.Equal(1, AdventureManager_Fix.Instance.Stage);
+    }
+}
