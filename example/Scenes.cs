@@ -50,7 +50,7 @@ public static class Scenes
 
         var adventure = Node("Adventure", hud);
         adventure.AddComponent<AdventureManager_Fix>()._Graphic = Story(adventure);
-        adventure.GetComponent<AdventureManager_Fix>().Waves = Enumerable.Range(1, 36).Select(i => 30L * i * (i + 1)).ToList();
+        adventure.GetComponent<AdventureManager_Fix>().Waves = Enumerable.Range(1, 36).Select(i => 10L * i * (i + 1)).ToList();
         Node("AdventureNodes", adventure);
 
         var menu = Node("Menu", hud);

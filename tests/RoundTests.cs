@@ -84,19 +84,19 @@ public class RoundTests
     {
         Play.StartRound();
         var adventure = AdventureManager_Fix.Instance;
-        Spawn("tama_k", 0, -1, ecstasy: 50);
+        Spawn("tama_k", 0, -1, ecstasy: 10);
         Game.Wait(1);
-        Assert.Equal(55, adventure.GetEcstacyPoint.Value);
+        Assert.Equal(11, adventure.GetEcstacyPoint.Value);
         Assert.Equal("Point: 1", Play.Text("HUDUI/Point"));
-        Assert.Equal(55f / 60f, Game.Find("EcstacyGauge/GaugeFilter").GetComponent<Image>().fillAmount, 3);
+        Assert.Equal(11f / 20f, Game.Find("EcstacyGauge/GaugeFilter").GetComponent<Image>().fillAmount, 3);
         Assert.Equal(1, adventure.Wave);
 
-        Spawn("tama_k", 0, -1, ecstasy: 50);
+        Spawn("tama_k", 0, -1, ecstasy: 10);
         Game.Wait(1);
         Assert.Equal((1, 2), (adventure.Stage, adventure.Wave));
-        Assert.Equal(180, adventure.RequireWave);
+        Assert.Equal(60, adventure.RequireWave);
 
-        adventure.GetEcstacyPoint.Value = 1300;
+        adventure.GetEcstacyPoint.Value = 500;
         Game.Wait(1);
         Assert.Equal((2, 1), (adventure.Stage, adventure.Wave));
         Assert.Equal(new[] { "Enemy2" }, adventure.Enemies.GetComponentsInChildren<EnemyBase>().Select(x => x.name));

@@ -22,8 +22,8 @@ public class StoryAndMenuTests
     public void TimeUpPlaysNewWavesStoryThenMenuCountsUpSavedPoints()
     {
         Play.StartRound(("Point", "500"), ("HPLevel", 1000));
-        Catch(1200);
-        Assert.Equal(1320, AdventureManager_Fix.Instance.GetEcstacyPoint.Value);
+        Catch(400);
+        Assert.Equal(440, AdventureManager_Fix.Instance.GetEcstacyPoint.Value);
         TimerManager.Time.Value = 1;
         Play.Until(() => Game.Window() == "Adventure", 5);
         Game.Wait(1);
@@ -42,13 +42,13 @@ public class StoryAndMenuTests
         Assert.Equal(6, PlayerPrefs.GetInt(KEY.CLEAR_SEQUENCE.ToString()));
         Assert.Equal(1, PlayerPrefs.GetInt("Stage1Clear"));
         Assert.Equal(0, PlayerPrefs.GetInt("Stage2Clear"));
-        Assert.Equal("540", PlayerPrefs.GetString("Point"));
+        Assert.Equal("513", PlayerPrefs.GetString("Point"));
 
         Play.Until(() => MinePointManager.Instance.SubtractionPoint.Value > 0, 70);
         Game.Wait(5);
-        Assert.InRange(long.Parse(Play.Text("Menu/MinePoints")), 501, 539);
+        Assert.InRange(long.Parse(Play.Text("Menu/MinePoints")), 501, 512);
         Game.Tap();
-        Assert.Equal("540", Play.Text("Menu/MinePoints"));
+        Assert.Equal("513", Play.Text("Menu/MinePoints"));
         Assert.Equal(0, MinePointManager.Instance.SubtractionPoint.Value);
     }
 
@@ -56,7 +56,7 @@ public class StoryAndMenuTests
     public void RoundThatReachedNothingNewGoesStraightToMenu()
     {
         Play.StartRound(("HPLevel", 1000), (KEY.CLEAR_SEQUENCE.ToString(), 6));
-        Catch(1200);
+        Catch(400);
         TimerManager.Time.Value = 1;
         Play.Until(() => Game.Window() == "Menu", 5);
     }
