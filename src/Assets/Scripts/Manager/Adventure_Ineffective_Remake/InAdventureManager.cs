@@ -51,6 +51,7 @@ public class InAdventureManager : MonoBehaviour {
               .Subscribe(_ =>
     {
       textMessage.Value = string.Empty;
+      messages.Clear();
       _Animator.SetBool("IsAdventureInLibrary", false);
 
       SingletonManager<SoundManager>.Instance.SEAudio.clip = Hero.Instance.Sound.Cancel;
