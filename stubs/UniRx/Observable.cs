@@ -24,11 +24,6 @@ namespace UniRx
 
     public static class Observable
     {
-        public static IObservable<long> Timer(TimeSpan dueTime)
-        {
-            return Timer(dueTime, Scheduler.MainThread);
-        }
-
         public static IObservable<long> Timer(TimeSpan dueTime, IScheduler scheduler)
         {
             return new FrameObservable<long>(o => scheduler.Schedule(dueTime, () =>
@@ -58,11 +53,6 @@ namespace UniRx
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext)
         {
             return source.Subscribe(Observer.Create(onNext));
-        }
-
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError, Action onCompleted)
-        {
-            return source.Subscribe(Observer.Create(onNext, onError, onCompleted));
         }
 
         public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, bool> predicate)

@@ -74,21 +74,15 @@ namespace UniRx
     [Serializable]
     public class FloatReactiveProperty : ReactiveProperty<float>
     {
-        public FloatReactiveProperty() { }
-        public FloatReactiveProperty(float initialValue) : base(initialValue) { }
     }
 
     [Serializable]
     public class BoolReactiveProperty : ReactiveProperty<bool>
     {
-        public BoolReactiveProperty() { }
-        public BoolReactiveProperty(bool initialValue) : base(initialValue) { }
     }
 
     [Serializable]
     public class StringReactiveProperty : ReactiveProperty<string>
     {
-        public StringReactiveProperty() { }
-        public StringReactiveProperty(string initialValue) : base(initialValue) { }
     }
 }

@@ -20,8 +20,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
@@ -48,8 +46,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled => m_Enabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -62,11 +58,6 @@ namespace UnityEngine
             routines.Add(c);
             c.Step();
             return c;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            routine?.Stop();
         }
 
         public void StopAllCoroutines()

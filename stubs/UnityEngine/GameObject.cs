@@ -16,10 +16,6 @@ namespace UnityEngine
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parentT == null || transform.parentT.go.activeInHierarchy);
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -68,16 +64,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return comps.FirstOrDefault(type.IsInstanceOfType);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return comps.OfType<T>().ToArray();
         }
 
         internal void Tree(List<GameObject> list, bool all)

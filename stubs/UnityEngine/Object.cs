@@ -16,11 +16,6 @@ namespace UnityEngine
             set { objectName = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return id;
-        }
-
         public override string ToString()
         {
             return name + " (" + GetType().Name + ")";
@@ -52,29 +47,14 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return Alive(o);
-        }
-
         public static void Destroy(Object obj)
         {
             EngineHost.QueueDestroy(obj);
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return EngineHost.Clone(original, false, Vector3.zero, Quaternion.identity);
-        }
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             return EngineHost.Clone(original, true, position, rotation);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)EngineHost.Clone(original, false, Vector3.zero, Quaternion.identity);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -112,7 +92,6 @@ namespace UnityEngine
 
     public enum Space
     {
-        World,
         Self
     }
 }

@@ -8,19 +8,15 @@ namespace UnityEngine
     public class Renderer : Behaviour
     {
         [NonSerialized] internal bool visible;
-
-        public bool isVisible => visible;
     }
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite;
         public Color color = Color.white;
     }
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger;
         public Vector2 offset;
     }
 
@@ -32,7 +28,6 @@ namespace UnityEngine
     public enum AnimatorUpdateMode
     {
         Normal,
-        AnimatePhysics,
         UnscaledTime
     }
 
@@ -40,8 +35,6 @@ namespace UnityEngine
     {
         [NonSerialized] readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public AnimatorUpdateMode updateMode;
-
-        public string currentState { get; set; }
 
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
@@ -54,7 +47,6 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer, float normalizedTime)
         {
-            currentState = stateName;
             EngineHost.Played(this, stateName);
         }
     }
@@ -63,7 +55,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
 
         public bool isPlaying { get; private set; }
 
@@ -89,10 +80,6 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset() : this("")
-        {
-        }
-
         public TextAsset(string text)
         {
             this.text = text;
@@ -106,9 +93,6 @@ namespace UnityEngine.Experimental.Director
 {
     public enum DirectorUpdateMode
     {
-        DSPClock,
-        GameTime,
-        UnscaledGameTime,
-        Manual
+        UnscaledGameTime
     }
 }

@@ -12,23 +12,19 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static int frameCount { get; private set; }
 
         internal static void Advance()
         {
             deltaTime = EngineHost.FrameStep * timeScale;
-            time += deltaTime;
             unscaledDeltaTime = EngineHost.FrameStep;
-            unscaledTime += EngineHost.FrameStep;
             frameCount++;
         }
 
         internal static void Reset()
         {
             timeScale = 1f;
-            deltaTime = unscaledDeltaTime = time = unscaledTime = 0f;
+            deltaTime = unscaledDeltaTime = 0f;
             frameCount = 0;
         }
     }
@@ -36,17 +32,13 @@ namespace UnityEngine
     public enum TouchPhase
     {
         Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Moved
     }
 
     public struct Touch
     {
         public Vector2 position;
         public TouchPhase phase;
-        public int fingerId;
     }
 
     public static class Input
@@ -64,7 +56,6 @@ namespace UnityEngine
 
         public static bool GetMouseButtonDown(int button) => false;
         public static bool GetMouseButtonUp(int button) => false;
-        public static bool GetMouseButton(int button) => false;
 
         internal static void Begin(Vector2? touch)
         {
@@ -79,12 +70,7 @@ namespace UnityEngine
 
     public enum ScreenOrientation
     {
-        Unknown,
-        Portrait,
-        PortraitUpsideDown,
-        LandscapeLeft,
-        LandscapeRight,
-        AutoRotation
+        Portrait
     }
 
     public static class Screen
@@ -93,23 +79,17 @@ namespace UnityEngine
         public static int height => 1136;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
         public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; }
-        public static bool autorotateToLandscapeRight { get; set; }
     }
 
     public enum RuntimePlatform
     {
         OSXEditor,
-        WindowsEditor,
-        Android,
-        IPhonePlayer
+        Android
     }
 
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 
@@ -132,7 +112,6 @@ namespace UnityEngine
         internal sealed class Store
         {
             public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -148,20 +127,12 @@ namespace UnityEngine
         internal static void Reload() => data = Load();
 
         public static int GetInt(string key, int defaultValue = 0) => Data.Ints.TryGetValue(key, out var v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Data.Floats.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Data.Strings.TryGetValue(key, out var v) ? v : defaultValue;
-        public static bool HasKey(string key) => Data.Ints.ContainsKey(key) || Data.Floats.ContainsKey(key) || Data.Strings.ContainsKey(key);
 
         public static void SetInt(string key, int value)
         {
             DeleteKey(key);
             Data.Ints[key] = value;
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            DeleteKey(key);
-            Data.Floats[key] = value;
         }
 
         public static void SetString(string key, string value)
@@ -173,7 +144,6 @@ namespace UnityEngine
         public static void DeleteKey(string key)
         {
             Data.Ints.Remove(key);
-            Data.Floats.Remove(key);
             Data.Strings.Remove(key);
         }
 
@@ -253,7 +223,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
 
         public float aspect => (float)Screen.width / Screen.height;

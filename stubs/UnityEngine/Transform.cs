@@ -43,22 +43,7 @@ namespace UnityEngine
             set { rot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return rot.eulerAngles; }
-            set { rot = Quaternion.Euler(value); }
-        }
-
         public Vector3 lossyScale => parentT == null ? scale : Vector3.Scale(parentT.lossyScale, scale);
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 forward => rotation * Vector3.forward;
         public Transform root => parentT == null ? this : parentT.root;
         public int childCount => children.Count;
 
@@ -122,11 +107,6 @@ namespace UnityEngine
                 point = parentT.InverseTransformPoint(point);
             }
             return Div(Quaternion.Inverse(rot) * (point - pos), scale);
-        }
-
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
         }
 
         public Transform Find(string name)

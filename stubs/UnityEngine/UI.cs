@@ -112,8 +112,7 @@ namespace UnityEngine.UI
         public enum MovementType
         {
             Unrestricted,
-            Elastic,
-            Clamped
+            Elastic
         }
 
         public MovementType movementType = MovementType.Elastic;
@@ -131,7 +130,6 @@ namespace UnityEngine.EventSystems
             current = this;
         }
 
-        public bool IsPointerOverGameObject() => false;
         public bool IsPointerOverGameObject(int pointerId) => false;
     }
 }
