@@ -566,7 +566,7 @@ namespace UnityEngine
             }
         }
 
-        internal static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
+        internal static Object Clone(Object original, Vector3 position, Quaternion rotation)
         {
             if (original == null)
             {
@@ -584,8 +584,8 @@ namespace UnityEngine
             {
                 var root = CopyTree(src, null, map, made);
                 root.name = src.name + "(Clone)";
-                root.transform.localPosition = place ? position : src.transform.position;
-                root.transform.localRotation = place ? rotation : src.transform.rotation;
+                root.transform.localPosition = position;
+                root.transform.localRotation = rotation;
                 foreach (var (from, to) in made)
                 {
                     foreach (var f in SerializedFields(from.GetType()))

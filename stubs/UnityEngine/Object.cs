@@ -54,7 +54,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            return EngineHost.Clone(original, true, position, rotation);
+            return EngineHost.Clone(original, position, rotation);
         }
 
         public static void DontDestroyOnLoad(Object target)

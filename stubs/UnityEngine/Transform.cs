@@ -130,12 +130,12 @@ namespace UnityEngine
 
         public void Translate(Vector3 translation)
         {
-            Translate(translation, Space.Self);
+            position += rotation * translation;
         }
 
         public void Translate(Vector3 translation, Space relativeTo)
         {
-            position += relativeTo == Space.Self ? rotation * translation : translation;
+            Translate(translation);
         }
 
         public void Rotate(Vector3 eulers)
