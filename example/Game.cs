@@ -140,7 +140,7 @@ public static class Game
         return null;
     }
 
-    static string Text(string path)
+    public static string Text(string path)
     {
         return Find(path).GetComponent<Text>().text;
     }

@@ -8,12 +8,12 @@ public class LibraryTests
     static (string, Color, bool) Panel(int stage)
     {
         var panel = "Library/Content/Stage" + stage;
-        return (Play.Text(panel + "/Name"), Game.Find(panel + "/Picture").GetComponent<RawImage>().color, Game.Find(panel + "/Play").GetComponent<Button>().interactable);
+        return (Game.Text(panel + "/Name"), Game.Find(panel + "/Picture").GetComponent<RawImage>().color, Game.Find(panel + "/Play").GetComponent<Button>().interactable);
     }
 
     static (string, string) Talk()
     {
-        return (Play.Text("LibraryStory/Shaker/Message"), Play.Text("LibraryStory/Shaker/NameBox/Name"));
+        return (Game.Text("LibraryStory/Shaker/Message"), Game.Text("LibraryStory/Shaker/NameBox/Name"));
     }
 
     [Fact]

@@ -46,8 +46,8 @@ public static class Play
         }
     }
 
-    public static string Text(string path)
+    public static bool On(string path)
     {
-        return Game.Find(path).GetComponent<UnityEngine.UI.Text>().text;
+        return Game.Find(path).GetComponent<UnityEngine.UI.Button>().interactable;
     }
 }

@@ -5,11 +5,6 @@ using Xunit;
 /// jobs 11 and 12: the present (reward movie) and the interstitial ad
 public class PresentAdTests
 {
-    static bool On(string path)
-    {
-        return Game.Find(path).GetComponent<Button>().interactable;
-    }
-
     [Fact]
     public void OfferedMovieGrantsTheRoundsPointsTimesFivePlus100()
     {
@@ -19,14 +14,14 @@ public class PresentAdTests
         Assert.Equal(100, PlayerPrefs.GetInt("RewordShowPercent"));
 
         Assert.Equal("clicked Present", Game.Click("Present"));
-        Assert.Equal((round * 5 + 100).ToString(), Play.Text("PresentPoints"));
+        Assert.Equal((round * 5 + 100).ToString(), Game.Text("PresentPoints"));
         Assert.Contains("reward movie asked for", Rounds.Logged(() => Game.Click("Movie")));
         Assert.Equal("Menu", Game.Window());
-        Assert.False(On("Menu/Present"));
+        Assert.False(Play.On("Menu/Present"));
         Assert.Equal((500 + round * 6 + 100).ToString(), PlayerPrefs.GetString("Point"));
         Assert.Equal(0, PlayerPrefs.GetInt("RewordShowPercent"));
         Game.Tap();
-        Assert.Equal(PlayerPrefs.GetString("Point"), Play.Text("Menu/MinePoints"));
+        Assert.Equal(PlayerPrefs.GetString("Point"), Game.Text("Menu/MinePoints"));
     }
 
     [Fact]
@@ -34,11 +29,11 @@ public class PresentAdTests
     {
         Random.InitState(3);
         Rounds.ToMenu(0, ("RewordShowPercent", 80));
-        Assert.Equal((100, true, "100"), (PlayerPrefs.GetInt("RewordShowPercent"), On("Menu/Present"), Play.Text("PresentPoints")));
+        Assert.Equal((100, true, "100"), (PlayerPrefs.GetInt("RewordShowPercent"), Play.On("Menu/Present"), Game.Text("PresentPoints")));
         Game.Click("Retry");
         Game.Click("StartWindow");
         Rounds.End();
-        Assert.Equal((0, false, "0"), (PlayerPrefs.GetInt("RewordShowPercent"), On("Menu/Present"), Play.Text("PresentPoints")));
+        Assert.Equal((0, false, "0"), (PlayerPrefs.GetInt("RewordShowPercent"), Play.On("Menu/Present"), Game.Text("PresentPoints")));
         Game.Click("Retry");
         Game.Click("StartWindow");
         Rounds.End();
@@ -61,7 +56,7 @@ public class PresentAdTests
         }
         Assert.Equal("500", PlayerPrefs.GetString("Point"));
         Assert.Equal(0, MinePointManager.Instance.SubtractionPoint.Value);
-        Assert.False(On("Menu/Present"));
+        Assert.False(Play.On("Menu/Present"));
     }
 
     [Fact]
@@ -89,7 +84,7 @@ public class PresentAdTests
         var log = Rounds.Logged(() => Play.Until(() => Game.Window() == "Menu" || Tapped()));
         Assert.DoesNotContain("interstitial", log);
         Assert.Equal(100, PlayerPrefs.GetInt("RewordShowPercent"));
-        Assert.Equal((false, "0"), (On("Menu/Present"), Play.Text("PresentPoints")));
+        Assert.Equal((false, "0"), (Play.On("Menu/Present"), Game.Text("PresentPoints")));
     }
 
     /// a tap on the field; false, so that Until goes on

@@ -36,10 +36,10 @@ public class RoundTests
         int left = TimerManager.Time.Value;
         Game.Wait(300);
         Assert.Equal(left - 300, TimerManager.Time.Value);
-        Assert.Equal(((left - 300 + 29) / 30).ToString(), Play.Text("HUDUI/Timer"));
+        Assert.Equal(((left - 300 + 29) / 30).ToString(), Game.Text("HUDUI/Timer"));
         Play.Until(() => TimerManager.TimeUp.Value, TimerManager.INIT);
         Assert.Equal(0, TimerManager.Time.Value);
-        Assert.Equal("0", Play.Text("HUDUI/Timer"));
+        Assert.Equal("0", Game.Text("HUDUI/Timer"));
         Assert.Equal(0f, Time.timeScale);
     }
 
@@ -73,7 +73,7 @@ public class RoundTests
         Play.Until(() => Game.Window() == "Adventure", 10);
         Assert.True(Hero.Instance.IsDead.Value);
         Assert.Equal(0f, Time.timeScale);
-        Assert.Equal("勇者", Play.Text("Adventure/Shaker/NameBox/Name"));
+        Assert.Equal("勇者", Game.Text("Adventure/Shaker/NameBox/Name"));
         Game.Wait(2);
         Game.Tap();
         Assert.Equal("Menu", Game.Window());
@@ -87,7 +87,7 @@ public class RoundTests
         Spawn("tama_k", 0, -1, ecstasy: 10);
         Game.Wait(1);
         Assert.Equal(11, adventure.GetEcstacyPoint.Value);
-        Assert.Equal("Point: 1", Play.Text("HUDUI/Point"));
+        Assert.Equal("Point: 1", Game.Text("HUDUI/Point"));
         Assert.Equal(11f / 20f, Game.Find("EcstacyGauge/GaugeFilter").GetComponent<Image>().fillAmount, 3);
         Assert.Equal(1, adventure.Wave);
 

@@ -71,9 +71,9 @@ public class SoundAndProgressTests
         Game.Click("StartWindow");
         Rounds.End();
         Game.Click("Shop");
-        Assert.Equal((point, "Lv:2", "102pt"), (Play.Text("Shop/MinePoints"), Play.Text("HP/Level"), Play.Text("HP/Price")));
+        Assert.Equal((point, "Lv:2", "102pt"), (Game.Text("Shop/MinePoints"), Game.Text("HP/Level"), Game.Text("HP/Price")));
         Assert.Equal("clicked Shop/Back", Game.Click("Shop/Back"));
         Game.Click("Library");
-        Assert.Equal("魔王ビンカーン", Play.Text("Stage1/Name"));
+        Assert.Equal("魔王ビンカーン", Game.Text("Stage1/Name"));
     }
 }

@@ -1,35 +1,22 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// jobs 7 and 8
 public class StoryAndMenuTests
 {
-    static void Catch(long ecstasy)
-    {
-        var go = Object.Instantiate(Resources.Load("Prefabs/tama_k"), Hero.Instance.transform.position, Quaternion.identity) as GameObject;
-        go.GetComponent<EnemyAttackBase>().Ecstasy = ecstasy;
-        Game.Wait(1);
-    }
-
-    static bool Interactable(string path)
-    {
-        return Game.Find(path).GetComponent<Button>().interactable;
-    }
-
     [Fact]
     public void TimeUpPlaysNewWavesStoryThenMenuCountsUpSavedPoints()
     {
         Play.StartRound(("Point", "500"), ("HPLevel", 1000));
-        Catch(400);
+        Rounds.Catch(400);
         Assert.Equal(440, AdventureManager_Fix.Instance.GetEcstacyPoint.Value);
         TimerManager.Time.Value = 1;
         Play.Until(() => Game.Window() == "Adventure", 5);
         Game.Wait(1);
 
-        Assert.Equal("魔王ビンカーン", Play.Text("Adventure/Shaker/NameBox/Name"));
-        Assert.StartsWith("<size=50>", Play.Text("Adventure/Shaker/Message"));
+        Assert.Equal("魔王ビンカーン", Game.Text("Adventure/Shaker/NameBox/Name"));
+        Assert.StartsWith("<size=50>", Game.Text("Adventure/Shaker/Message"));
         Assert.Contains("don", EngineHost.SoundLog);
         Assert.Matches("animations:.* Shake", Game.Show());
         int taps = 0;
@@ -46,9 +33,9 @@ public class StoryAndMenuTests
 
         Play.Until(() => MinePointManager.Instance.SubtractionPoint.Value > 0, 70);
         Game.Wait(5);
-        Assert.InRange(long.Parse(Play.Text("Menu/MinePoints")), 501, 512);
+        Assert.InRange(long.Parse(Game.Text("Menu/MinePoints")), 501, 512);
         Game.Tap();
-        Assert.Equal("513", Play.Text("Menu/MinePoints"));
+        Assert.Equal("513", Game.Text("Menu/MinePoints"));
         Assert.Equal(0, MinePointManager.Instance.SubtractionPoint.Value);
     }
 
@@ -56,7 +43,7 @@ public class StoryAndMenuTests
     public void RoundThatReachedNothingNewGoesStraightToMenu()
     {
         Play.StartRound(("HPLevel", 1000), (KEY.CLEAR_SEQUENCE.ToString(), 6));
-        Catch(400);
+        Rounds.Catch(400);
         TimerManager.Time.Value = 1;
         Play.Until(() => Game.Window() == "Menu", 5);
     }
@@ -65,7 +52,7 @@ public class StoryAndMenuTests
     public void MenuOpensWindowsAfterCountUpAndRetryStartsRoundWithBoughtLevels()
     {
         Play.StartRound(("Point", "1000"), ("HPLevel", 3), ("HPPtsBuyCount", 2), (KEY.CLEAR_SEQUENCE.ToString(), 36));
-        Catch(1000);
+        Rounds.Catch(1000);
         TimerManager.Time.Value = 1;
         Play.Until(() => MinePointManager.Instance.SubtractionPoint.Value > 0, 100);
         Game.Click("Library");
