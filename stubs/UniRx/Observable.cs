@@ -7,26 +7,11 @@ using Rx = System.Reactive.Linq.Observable;
 
 namespace UniRx
 {
-    sealed class FrameObservable<T> : IObservable<T>
-    {
-        readonly Func<IObserver<T>, IDisposable> subscribe;
-
-        public FrameObservable(Func<IObserver<T>, IDisposable> subscribe)
-        {
-            this.subscribe = subscribe;
-        }
-
-        public IDisposable Subscribe(IObserver<T> observer)
-        {
-            return subscribe(observer);
-        }
-    }
-
     public static class Observable
     {
         public static IObservable<long> Timer(TimeSpan dueTime, IScheduler scheduler)
         {
-            return new FrameObservable<long>(o => scheduler.Schedule(dueTime, () =>
+            return Rx.Create<long>(o => scheduler.Schedule(dueTime, () =>
             {
                 o.OnNext(0);
                 o.OnCompleted();
@@ -40,7 +25,7 @@ namespace UniRx
 
         public static IObservable<long> Timer(TimeSpan dueTime, TimeSpan period, IScheduler scheduler)
         {
-            return new FrameObservable<long>(o =>
+            return Rx.Create<long>(o =>
             {
                 long count = 0;
                 return ((FrameScheduler)scheduler).SchedulePeriodic(dueTime, period, () => o.OnNext(count++));
@@ -77,7 +62,7 @@ namespace UniRx
 
         public static IObservable<T> Delay<T>(this IObservable<T> source, TimeSpan dueTime, IScheduler scheduler)
         {
-            return new FrameObservable<T>(o =>
+            return Rx.Create<T>(o =>
             {
                 var all = new CompositeDisposable();
                 all.Add(source.Subscribe(Observer.Create<T>(

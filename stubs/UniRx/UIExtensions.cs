@@ -3,6 +3,7 @@ using System;
 using System.Reactive.Disposables;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using Rx = System.Reactive.Linq.Observable;
 
 namespace UniRx
 {
@@ -10,7 +11,7 @@ namespace UniRx
     {
         public static IObservable<Unit> OnClickAsObservable(this Button button)
         {
-            return new FrameObservable<Unit>(o =>
+            return Rx.Create<Unit>(o =>
             {
                 UnityAction action = () => o.OnNext(Unit.Default);
                 button.onClick.AddListener(action);
@@ -20,7 +21,7 @@ namespace UniRx
 
         public static IObservable<string> OnValueChangedAsObservable(this InputField inputField)
         {
-            return new FrameObservable<string>(o =>
+            return Rx.Create<string>(o =>
             {
                 UnityAction<string> action = o.OnNext;
                 o.OnNext(inputField.text);
