@@ -162,6 +162,9 @@ public static class Game
             + " | bullets " + bullets.Count + " (ecstasy " + bullets.Count(x => x.AttackType == AttackType.ECSTACY) + ")"
             + " | enemy " + string.Join(",", adventure.Enemies.GetComponentsInChildren<EnemyBase>().Select(x => x.name))
             + " | background " + string.Join(",", adventure.Stages.transform.Cast<Transform>().Where(x => x.gameObject.activeSelf).Select(x => x.name)));
+        sb.AppendLine("decorations: RotateOptions " + Find("RotateOptions").transform.rotation.eulerAngles.z.ToString("0.0")
+            + " | RotateOptions2 " + Find("RotateOptions2").transform.rotation.eulerAngles.z.ToString("0.0")
+            + " | SlideOption x " + Find("SlideOption").transform.position.x.ToString("0.00"));
         var tutorial = TutorialManager.Instance == null ? null : TutorialManager.Instance.GetComponent<Image>();
         if (tutorial != null && tutorial.enabled)
         {

@@ -9,6 +9,7 @@ public class PresentAdTests
     public void OfferedMovieGrantsTheRoundsPointsTimesFivePlus100()
     {
         Rounds.ToMenu(1200, ("Point", "500"), ("RewordShowPercent", 80), (KEY.CLEAR_SEQUENCE.ToString(), 36));
+        EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         long round = long.Parse(PlayerPrefs.GetString("Point")) - 500;
         Assert.True(round > 0);
         Assert.Equal(100, PlayerPrefs.GetInt("RewordShowPercent"));
@@ -52,7 +53,7 @@ public class PresentAdTests
         }
         finally
         {
-            EngineHost.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            EngineHost.Reachability = null;
         }
         Assert.Equal("500", PlayerPrefs.GetString("Point"));
         Assert.Equal(0, MinePointManager.Instance.SubtractionPoint.Value);

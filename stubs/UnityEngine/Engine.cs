@@ -13,7 +13,7 @@ namespace UnityEngine
         public const float FrameStep = 1f / 30f;
         public static string ResourcesPath;
         public static string PlayerPrefsPath;
-        public static NetworkReachability Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        public static NetworkReachability? Reachability; // null: this machine's network state
         public static readonly List<string> SoundLog = new List<string>();
         public static TextWriter Log = Console.Error;
         public static event Action<Animator, string> AnimatorPlayed;

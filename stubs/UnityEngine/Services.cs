@@ -97,7 +97,8 @@ namespace UnityEngine
     {
         public static int targetFrameRate { get; set; } = -1;
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static NetworkReachability internetReachability => EngineHost.Reachability;
+        public static NetworkReachability internetReachability => EngineHost.Reachability
+            ?? (System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable);
     }
 
     public static class Debug

@@ -60,7 +60,8 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
+        float fill = 1f;
+        public float fillAmount { get => fill; set => fill = System.Math.Clamp(value, 0f, 1f); }
     }
 
     public class RawImage : Graphic
