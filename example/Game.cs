@@ -11,8 +11,12 @@ using UnityEngine.UI;
 
 public static class Game
 {
-    /// the HUD's windows, in the order one covers another
-    static readonly string[] Windows = { "LibraryStory", "Library", "Shop", "Present", "Menu", "Adventure" };
+    /// the HUD's windows and the HUD animator's bool that shows each, in the order one covers another
+    static readonly (string window, string flag)[] Windows =
+    {
+        ("LibraryStory", "IsAdventureInLibrary"), ("Library", "IsLibrary"), ("Shop", "IsShopping"),
+        ("Present", "IsPresent"), ("Menu", "IsMenu"), ("Adventure", "IsAdventure")
+    };
     static readonly StringBuilder _Played = new StringBuilder();
 
     static Game()
@@ -119,20 +123,14 @@ public static class Game
     public static string Window()
     {
         var hud = GameObject.Find("HUDUI").GetComponent<Animator>();
-        if (hud.GetBool("IsAdventureInLibrary")) return "LibraryStory";
-        if (hud.GetBool("IsLibrary")) return "Library";
-        if (hud.GetBool("IsShopping")) return "Shop";
-        if (hud.GetBool("IsPresent")) return "Present";
-        if (hud.GetBool("IsMenu")) return "Menu";
-        if (hud.GetBool("IsAdventure")) return "Adventure";
-        return "Field";
+        return Windows.FirstOrDefault(x => hud.GetBool(x.flag)).window ?? "Field";
     }
 
     static string WindowOf(GameObject go)
     {
         for (var t = go.transform; t != null; t = t.parent)
         {
-            if (Windows.Contains(t.name) && t.parent != null && t.parent.name == "HUDUI")
+            if (Windows.Any(x => x.window == t.name) && t.parent != null && t.parent.name == "HUDUI")
             {
                 return t.name;
             }

@@ -36,6 +36,10 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> Objects => objects.Where(g => !g.destroyed).ToList();
 
+        /// the scene's objects that are alive and active in the hierarchy, and their components
+        internal static IEnumerable<GameObject> Live => objects.Where(g => !g.destroyed && g.activeInHierarchy);
+        internal static IEnumerable<Component> LiveComponents => Live.SelectMany(g => g.comps);
+
         public static void Reset()
         {
             foreach (var g in objects.Concat(assets))
@@ -129,21 +133,7 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Behaviours(Func<MonoBehaviour, bool> pick)
         {
-            var list = new List<MonoBehaviour>();
-            foreach (var g in objects)
-            {
-                if (!g.destroyed && g.activeInHierarchy)
-                {
-                    foreach (var c in g.comps)
-                    {
-                        if (c is MonoBehaviour b && b.enabled && pick(b))
-                        {
-                            list.Add(b);
-                        }
-                    }
-                }
-            }
-            return list;
+            return LiveComponents.OfType<MonoBehaviour>().Where(b => b.enabled && pick(b)).ToList();
         }
 
         static bool Runnable(Behaviour b)
@@ -287,12 +277,17 @@ namespace UnityEngine
                 {
                     r.visible = false;
                 }
-                (c as MonoBehaviour)?.StopAllCoroutines();
-                if (c.onEnabled)
-                {
-                    c.onEnabled = false;
-                    Call(c, "OnDisable");
-                }
+                Disable(c);
+            }
+        }
+
+        static void Disable(Component c)
+        {
+            (c as MonoBehaviour)?.StopAllCoroutines();
+            if (c.onEnabled)
+            {
+                c.onEnabled = false;
+                Call(c, "OnDisable");
             }
         }
 
@@ -310,13 +305,9 @@ namespace UnityEngine
                 {
                     Deactivate(t);
                 }
-                else if (deferDepth > 0)
+                else
                 {
-                    pending.Add(t);
-                }
-                else if (!t.destroyed && t.activeInHierarchy)
-                {
-                    Activate(t);
+                    Added(t);
                 }
             }
         }
@@ -388,12 +379,7 @@ namespace UnityEngine
                 {
                     return;
                 }
-                (c as MonoBehaviour)?.StopAllCoroutines();
-                if (c.onEnabled)
-                {
-                    c.onEnabled = false;
-                    Call(c, "OnDisable");
-                }
+                Disable(c);
                 if (c.awakened)
                 {
                     Call(c, "OnDestroy");
@@ -449,12 +435,8 @@ namespace UnityEngine
         {
             var cols = new List<Collider2D>();
             var listens = new List<bool>();
-            foreach (var g in objects)
+            foreach (var g in Live)
             {
-                if (g.destroyed || !g.activeInHierarchy)
-                {
-                    continue;
-                }
                 bool listen = g.comps.Any(c => c is MonoBehaviour b && b.enabled && Method(b.GetType(), "OnTriggerEnter2D") != null);
                 foreach (var c in g.comps)
                 {
@@ -526,12 +508,8 @@ namespace UnityEngine
             var c = cam.transform.position;
             float h = cam.orthographicSize, w = h * cam.aspect;
             var gone = new List<GameObject>();
-            foreach (var g in objects)
+            foreach (var g in Live)
             {
-                if (g.destroyed || !g.activeInHierarchy)
-                {
-                    continue;
-                }
                 foreach (var r in g.comps.OfType<Renderer>())
                 {
                     var p = g.transform.position;
@@ -544,12 +522,9 @@ namespace UnityEngine
                     r.visible = seen;
                 }
             }
-            foreach (var g in gone)
+            foreach (var g in gone.Where(g => !g.destroyed && g.activeInHierarchy))
             {
-                if (!g.destroyed && g.activeInHierarchy)
-                {
-                    Send(g, "OnBecameInvisible", null, true);
-                }
+                Send(g, "OnBecameInvisible", null, true);
             }
         }
 

@@ -114,15 +114,12 @@ namespace UnityEngine
         public static GameObject Find(string name)
         {
             var parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-            foreach (var g in EngineHost.objects)
+            foreach (var g in EngineHost.Live.Where(g => g.name == parts[0]))
             {
-                if (!g.destroyed && g.name == parts[0] && g.activeInHierarchy)
+                var t = parts.Length == 1 ? g.transform : g.transform.Find(parts[1]);
+                if (t != null && t.go.activeInHierarchy)
                 {
-                    var t = parts.Length == 1 ? g.transform : g.transform.Find(parts[1]);
-                    if (t != null && t.go.activeInHierarchy)
-                    {
-                        return t.go;
-                    }
+                    return t.go;
                 }
             }
             return null;

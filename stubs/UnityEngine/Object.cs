@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Object (engine not available here): names, "destroyed equals null", Destroy, Instantiate, finds.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -68,20 +69,7 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            foreach (var go in EngineHost.objects)
-            {
-                if (!go.destroyed && go.activeInHierarchy)
-                {
-                    foreach (var c in go.comps)
-                    {
-                        if (type.IsInstanceOfType(c))
-                        {
-                            return c;
-                        }
-                    }
-                }
-            }
-            return null;
+            return EngineHost.LiveComponents.FirstOrDefault(type.IsInstanceOfType);
         }
 
         public static T FindObjectOfType<T>() where T : Object

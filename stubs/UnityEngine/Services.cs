@@ -230,21 +230,7 @@ namespace UnityEngine
 
         public static Camera main
         {
-            get
-            {
-                foreach (var g in EngineHost.objects)
-                {
-                    if (!g.destroyed && g.activeInHierarchy)
-                    {
-                        var cam = g.comps.OfType<Camera>().FirstOrDefault(c => c.enabled);
-                        if (cam != null)
-                        {
-                            return cam;
-                        }
-                    }
-                }
-                return null;
-            }
+            get { return EngineHost.LiveComponents.OfType<Camera>().FirstOrDefault(c => c.enabled); }
         }
 
         public Vector3 ViewportToWorldPoint(Vector3 v)

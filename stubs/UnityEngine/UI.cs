@@ -61,7 +61,7 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         float fill = 1f;
-        public float fillAmount { get => fill; set => fill = System.Math.Clamp(value, 0f, 1f); }
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp(value, 0f, 1f); }
     }
 
     public class RawImage : Graphic
