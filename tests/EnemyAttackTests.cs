@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Object = UnityEngine.Object;
 using Random = UnityEngine.Random;
 
 /// job 14: the enemies' attacks
@@ -11,8 +10,7 @@ public class EnemyAttackTests
 {
     static T Spawn<T>(string prefab, float x, float y) where T : Component
     {
-        var go = Object.Instantiate(Resources.Load("Prefabs/" + prefab), new Vector3(x, y, 0), Quaternion.identity) as GameObject;
-        return go.GetComponentInChildren<T>();
+        return Play.Spawn(prefab, new Vector3(x, y, 0)).GetComponentInChildren<T>();
     }
 
     [Fact]

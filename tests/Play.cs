@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -44,6 +45,12 @@ public static class Play
             Assert.True(i < max, "condition not reached in " + max + " frames");
             Game.Wait(1);
         }
+    }
+
+    /// an instance of the prefab at the given place, as the game's spawns make one
+    public static GameObject Spawn(string prefab, Vector3 position)
+    {
+        return Object.Instantiate(Resources.Load("Prefabs/" + prefab), position, Quaternion.identity) as GameObject;
     }
 
     public static bool On(string path)

@@ -8,7 +8,7 @@ public class RoundTests
 {
     static GameObject Spawn(string prefab, float x, float y, long ecstasy = 0, long damage = 0)
     {
-        var go = Object.Instantiate(Resources.Load("Prefabs/" + prefab), new Vector3(x, y, 0), Quaternion.identity) as GameObject;
+        var go = Play.Spawn(prefab, new Vector3(x, y, 0));
         var attack = go.GetComponent<EnemyAttackBase>();
         attack.Ecstasy = ecstasy;
         attack.Damage = damage;

@@ -28,8 +28,7 @@ public static class Rounds
     /// an ecstasy bullet at the hero, caught by the aura
     public static void Catch(long ecstasy)
     {
-        var go = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/tama_k"), Hero.Instance.transform.position, Quaternion.identity) as GameObject;
-        go.GetComponent<EnemyAttackBase>().Ecstasy = ecstasy;
+        Play.Spawn("tama_k", Hero.Instance.transform.position).GetComponent<EnemyAttackBase>().Ecstasy = ecstasy;
         Game.Wait(1);
     }
 

@@ -36,7 +36,7 @@ public class TutorialTests
         Assert.Equal("Menu", Game.Window());
         TapPages(3, 3);
         Play.Until(() => MinePointManager.Instance.Point.Value == 100);
-        Assert.False(Game.Find("Menu/Retry").GetComponent<Button>().interactable);
+        Assert.False(Play.On("Menu/Retry"));
 
         Game.Click("Shop");
         Assert.Equal("Shop", Game.Window());
@@ -51,8 +51,8 @@ public class TutorialTests
 
         Assert.False(Hero.Instance.FirstTutorial);
         Assert.Equal(0, PlayerPrefs.GetInt("First_Tutorial", 1));
-        Assert.True(Game.Find("Menu/Library").GetComponent<Button>().interactable);
-        Assert.True(Game.Find("Menu/Shop").GetComponent<Button>().interactable);
+        Assert.True(Play.On("Menu/Library"));
+        Assert.True(Play.On("Menu/Shop"));
         Assert.True(TutorialManager.Instance == null);
         Assert.Equal(2, Hero.Instance.HPLevel.Value);
         Assert.Equal("Field", Game.Window());
