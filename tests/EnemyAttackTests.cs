@@ -43,6 +43,20 @@ public class EnemyAttackTests
     }
 
     [Fact]
+    public void StageOneWaveFiveAimsItsArrowsAtTheHero()
+    {
+        Play.StartRound(("HPLevel", 1000000));
+        Game.Tap(1, -2);
+        Play.Until(() => Hero.Instance.transform.position.x == 1f, 15);
+        var adventure = AdventureManager_Fix.Instance;
+        adventure.GetEcstacyPoint.Value = adventure.Waves[3] + 1;
+        var enemy = adventure.Enemies.GetComponentInChildren<Enemy1>();
+        Play.Until(() => enemy.GetComponentsInChildren<EnemyAttack>().Any(x => x.AttackType == AttackType.ARROW), 100);
+        var aim = (Hero.Instance.transform.position - enemy.transform.position).normalized;
+        Assert.Contains(enemy.GetComponentsInChildren<EnemyAttack>(), x => x.AttackType == AttackType.ARROW && (x._Direction - aim).magnitude < 0.001f);
+    }
+
+    [Fact]
     public void EasingBulletSpeedsUpAfterItsDelayToItsLimit()
     {
         Play.StartRound();
@@ -67,7 +81,7 @@ public class EnemyAttackTests
         var laser = Spawn<EnemyAttackLaser>("Laser_e", 1.2f, 2f);
         var turning = Spawn<EnemyAttackLaser>("Laser_e", -1.2f, 2f);
         laser.V = 3;
-        turning.RotateSpeed = 1;
+        turning.RotateSpeed = 0.5f;
         int fires = 0;
         Action<Animator, string> count = (animator, state) => fires += animator == laser.GetComponent<Animator>() && state == "Fire" ? 1 : 0;
         EngineHost.AnimatorPlayed += count;
@@ -82,7 +96,10 @@ public class EnemyAttackTests
         Assert.Equal(3, fires);
         Assert.Equal(0, laser.V);
         Assert.Equal(Quaternion.identity, laser.transform.parent.rotation);
-        Assert.NotEqual(Quaternion.identity, turning.transform.parent.rotation);
+        var before = turning.transform.parent.rotation;
+        Game.Wait(10);
+        float w = (Quaternion.Inverse(before) * turning.transform.parent.rotation).w;
+        Assert.Equal(10 * 0.5, 2 * Math.Acos(Math.Abs(w)) * Mathf.Rad2Deg, 2);
     }
 
     [Fact]

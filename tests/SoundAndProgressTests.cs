@@ -5,7 +5,7 @@ using Xunit;
 /// job 16: sound, and progress kept across starts
 public class SoundAndProgressTests
 {
-    static void TapThroughStory()
+    internal static void TapThroughStory()
     {
         Play.Until(() => Game.Window() == "Adventure", 5);
         Play.Until(() =>

@@ -1,5 +1,7 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// jobs 7 and 8
@@ -37,6 +39,31 @@ public class StoryAndMenuTests
         Game.Tap();
         Assert.Equal("513", Game.Text("Menu/MinePoints"));
         Assert.Equal(0, MinePointManager.Instance.SubtractionPoint.Value);
+    }
+
+    [Fact]
+    public void ScenesLoadedAgainKeepOneSoundManagerAndPlayEachStoryOnce()
+    {
+        Play.StartRound(("HPLevel", 1000), ("Stage1Clear", 1));
+        var timer = Game.Find("HUDUI/Timer").GetComponent<UnityEngine.UI.Text>();
+        SceneManager.LoadScene("Logo");
+        Game.Wait(5);
+        Assert.Single(EngineHost.Objects, x => x.GetComponent<AudioSource>() != null);
+        Object.FindObjectOfType<Logo>().OnEndAnimation();
+        Game.Wait(1);
+
+        Game.Click("StartWindow");
+        Rounds.Catch(AdventureManager_Fix.Instance.Waves[0] + 1);
+        TimerManager.Time.Value = 1;
+        Game.Wait(3);
+        Assert.Equal(("Adventure", "60"), (Game.Window(), timer.text));
+        SoundAndProgressTests.TapThroughStory();
+        Game.Wait(61);
+        Game.Tap();
+        Game.Click("Library");
+        Game.Show();
+        Game.Click("Stage1/Play");
+        Assert.Single(Regex.Matches(Game.Show(), "Shake"));
     }
 
     [Fact]

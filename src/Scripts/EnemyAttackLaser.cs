@@ -29,7 +29,7 @@ public class EnemyAttackLaser : EnemyAttack
                 .Where(_ => Time.timeScale > 0)
                 .Subscribe(_ =>
                 {
-                    this.transform.parent.transform.Rotate(_RotateDirection, Speed);
+                    this.transform.parent.transform.Rotate(_RotateDirection, RotateSpeed);
                 });
         }
 

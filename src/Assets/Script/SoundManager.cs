@@ -16,7 +16,7 @@ public class SoundManager : SingletonManager<SoundManager>
 	{
 		if (this != SoundManager.Instance)
 		{
-			Destroy(this);
+			Destroy(gameObject);
 			
 			return;
 		}

@@ -28,12 +28,12 @@ public class TimerManager : MonoBehaviour {
 		//通常の経過時間
 		Time.Subscribe(x => {
 			_Text.text = Mathf.CeilToInt(x / 30f).ToString();
-		});
+		}).AddTo(gameObject);
 		
 		//制限時間切れ
 		Time.Where(x => x == 0).Delay(System.TimeSpan.FromSeconds(0)).Subscribe (_ => {
 			TimeUp.SetValueAndForceNotify (true);
-		});
+		}).AddTo(gameObject);
 		
 		TimeUpForce.Where (x => x).Subscribe (_ => {
 			TimeUp.SetValueAndForceNotify (true);	

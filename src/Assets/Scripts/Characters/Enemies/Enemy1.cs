@@ -444,7 +444,7 @@ public class Enemy1 : EnemyBase
 			{
 				if (_Flame == 30)
 				{
-					_TargetPosition = Hero.Instance.transform.position;
+					_TargetPosition = Hero.Instance.transform.position - transform.position;
 				}
 				if (_Flame % 8 == 0)
 				{

@@ -66,7 +66,7 @@ public class InAdventureManager : MonoBehaviour {
       //キャラの画像を出現させる
       _Graphic.sprite = Graphic;
       _ShowMessage();
-    });
+    }).AddTo(this);
   }
 
   private void _ShowMessage()
