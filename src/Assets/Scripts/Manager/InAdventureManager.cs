@@ -21,18 +21,18 @@ public class InAdventureManager : MonoBehaviour {
 
   public Button _Back;
 
-  string __name = string.Empty;
+  string _SpeakerName = string.Empty;
 
   public List<string> messages = new List<string>();
 
   void Awake()
   {
-    this._Animator = base.GetComponentInParent<Animator>();
+    this._Animator = GetComponentInParent<Animator>();
 
     this._Fader    = this._Animator.transform.FindChild("ScreenFader").GetComponent<Image>();
-    this._Text     = base.GetComponentsInChildren<Text>()[0];
-    this._Name     = base.GetComponentsInChildren<Text>()[1];
-    this._Shaker   = base.GetComponentInChildren<Animator>();
+    this._Text     = GetComponentsInChildren<Text>()[0];
+    this._Name     = GetComponentsInChildren<Text>()[1];
+    this._Shaker   = GetComponentInChildren<Animator>();
 
     this.UpdateAsObservable()
         .Where(_ => Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began || Input.GetMouseButtonDown(0) && _Animator.GetBool("IsLibrary"))
@@ -82,7 +82,7 @@ public class InAdventureManager : MonoBehaviour {
       //入力された文がnameで始まっていたら
       if (value.StartsWith("@"))
       {
-        this.__name = value.Substring(1);
+        this._SpeakerName = value.Substring(1);
       }
       else if (value.StartsWith("#big "))
       {
@@ -124,7 +124,7 @@ public class InAdventureManager : MonoBehaviour {
     }
     this._Text.text = sb.ToString();
 
-    this._Name.text = __name;
+    this._Name.text = _SpeakerName;
   }
 
 }

@@ -13,7 +13,7 @@ public class LibraryWindowAction : MonoBehaviour {
 
   void Awake()
   {
-    this._BackButton = base.GetComponentInChildren<Button>();
+    this._BackButton = GetComponentInChildren<Button>();
     _Animator = GetComponentInParent<Animator>();
 
     this._BackButton.OnClickAsObservable()

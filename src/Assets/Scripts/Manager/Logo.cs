@@ -16,35 +16,35 @@ public class Logo : MonoBehaviour {
       PlayerPrefs.DeleteAll();
     }
 
-    int currentBuyPointValue = 100;
-    int currentBuyPointValue2 = 100;
-    int currentBuyPointValue3 = 100;
-    int currentBuyPointValue4 = 100;
+    int hpBuyPoint = 100;
+    int mBuyPoint = 100;
+    int auraBuyPoint = 100;
+    int bombBuyPoint = 100;
 
-    //開始時のパーティン買いを復元
-    var partyinbuycount = PlayerPrefs.GetInt("HPPtsBuyCount", 0);
-    for (int i = 0; i < partyinbuycount; i++)
-      currentBuyPointValue += i * 2;
+    //開始時の買い値を復元
+    var hpbuycount = PlayerPrefs.GetInt("HPPtsBuyCount", 0);
+    for (int i = 0; i < hpbuycount; i++)
+      hpBuyPoint += i * 2;
 
-    PlayerPrefs.SetInt("ParentBuyHPPoint", currentBuyPointValue);
+    PlayerPrefs.SetInt("ParentBuyHPPoint", hpBuyPoint);
 
     var mpbuycount = PlayerPrefs.GetInt("MPtsBuyCount", 0);
     for (int i = 0; i < mpbuycount; i++)
-      currentBuyPointValue2 += i * 2;
+      mBuyPoint += i * 2;
 
-    PlayerPrefs.SetInt("ParentBuyMPoint", currentBuyPointValue2);
+    PlayerPrefs.SetInt("ParentBuyMPoint", mBuyPoint);
 
     var aurabuycount = PlayerPrefs.GetInt("AuraPtsBuyCount", 0);
     for (int i = 0; i < aurabuycount; i++)
-      currentBuyPointValue3 += (int)((float)i * 1.5f);
+      auraBuyPoint += (int)(i * 1.5f);
 
-    PlayerPrefs.SetInt("ParentBuyAuraPoint", currentBuyPointValue3);
+    PlayerPrefs.SetInt("ParentBuyAuraPoint", auraBuyPoint);
 
     var bombbuycount = PlayerPrefs.GetInt("BombPtsBuyCount", 0);
     for (int i = 0; i < bombbuycount; i++)
-      currentBuyPointValue4 += (int)((float)i * 1.5f);
+      bombBuyPoint += (int)(i * 1.5f);
 
-    PlayerPrefs.SetInt("ParentBuyBombPoint", currentBuyPointValue4);
+    PlayerPrefs.SetInt("ParentBuyBombPoint", bombBuyPoint);
 
     PlayerPrefs.SetInt("Fix_Shop_Price", 1);
 

@@ -18,8 +18,8 @@ public class MPUIManager_Fix : MonoBehaviour {
   {
     Instance = this;
     ForceMaxGauge = false;
-    this._GaugeBar = base.gameObject.GetComponentsInChildren<Image>().Where(x => x.name == "GaugeFilter").Single();
-    this._GaugeMax = base.gameObject.GetComponentsInChildren<Image>().Where(x => x.name == "Max").Single();
+    this._GaugeBar = gameObject.GetComponentsInChildren<Image>().Where(x => x.name == "GaugeFilter").Single();
+    this._GaugeMax = gameObject.GetComponentsInChildren<Image>().Where(x => x.name == "Max").Single();
   }
   void Start()
   {
