@@ -92,7 +92,7 @@ public class MenuAction : MonoBehaviour {
 					SingletonManager<SoundManager>.Instance.SEAudio.clip = Hero.Instance.Sound.Decision;
 					SingletonManager<SoundManager>.Instance.SEAudio.Play();
 
-					TimerManager.Time.SetValueAndForceNotify(1800);
+					TimerManager.Time.SetValueAndForceNotify(TimerManager.INIT);
 					TimerManager.TimeUp.SetValueAndForceNotify(false);
 
 					Hero.Instance.Init();
@@ -124,7 +124,7 @@ public class MenuAction : MonoBehaviour {
 
 						_ShopButton.interactable = false;
 
-						TutorialManager.Instance.ShowTutorial(4, ShopWindowAction.Instance.CreateCallback2(), ShopWindowAction.Instance.CreateCallback());
+						TutorialManager.Instance.ShowTutorial(4, ShopWindowAction.Instance.CreateEndCallback(), ShopWindowAction.Instance.CreateCallback());
 					}
 				}
 			});

@@ -316,7 +316,7 @@ public class ShopWindowAction : MonoBehaviour {
 		});
 	}
 
-	public TutorialManager.TutorialCallback CreateCallback2()
+	public TutorialManager.TutorialCallback CreateEndCallback()
 	{
 		var info = new TutorialManager.TutorialCallback(() => {
 			Scroller.movementType = ScrollRect.MovementType.Elastic;
