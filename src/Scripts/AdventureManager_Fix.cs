@@ -224,8 +224,7 @@ public class AdventureManager_Fix : MonoBehaviour
             }
             else
             {
-                int _Check = Waves.Where(y => y < GetEcstacyPoint.Value).Count();
-                int clearSeq = _Check; // クリアしたシーケンス
+                int clearSeq = Waves.Where(y => y < GetEcstacyPoint.Value).Count(); // クリアしたシーケンス
                 int clearedSeq = PlayerPrefs.GetInt(KEY.CLEAR_SEQUENCE.ToString(), 0);  // 前回クリアしたシーケンス
 
                 Hero.Instance.IsBombable.Value = false;

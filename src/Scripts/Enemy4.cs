@@ -5,11 +5,11 @@ public class Enemy4 : EnemyBase
 {
     private List<GameObject> _Prefabs;
 
-    private UnityEngine.Vector3 _InitPosition;
+    private Vector3 _InitPosition;
 
-    private UnityEngine.Vector3 _MovePosition;
+    private Vector3 _MovePosition;
 
-    private UnityEngine.Vector3 _TargetPosition;
+    private Vector3 _TargetPosition;
 
     private int v;
 
@@ -26,8 +26,7 @@ public class Enemy4 : EnemyBase
     public int[] Esct_Pts = new int[] { 61, 66, 71, 76, 81, 86 };
 
     public int[] Damage_Pts = new int[] { 61 };
-    override
-    public void Wave1()
+    public override void Wave1()
     {
         if (!initWave1)
         {
@@ -105,8 +104,7 @@ public class Enemy4 : EnemyBase
         }
 
     }
-    override
-    public void Wave2()
+    public override void Wave2()
     {
         if (!initWave2)
         {
@@ -120,7 +118,7 @@ public class Enemy4 : EnemyBase
                 Destroy(UbhObjectPool.Instance.gameObject);
             }
             CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage4/Wave1/Pattern1"), this.transform.position, Quaternion.identity) as GameObject;
-            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>())
             {
                 s.Ecstasy = Esct_Pts[1];
                 s.Damage = Damage_Pts[0];
@@ -133,8 +131,7 @@ public class Enemy4 : EnemyBase
 
         }
     }
-    override
-    public void Wave3()
+    public override void Wave3()
     {
         if (!initWave3)
         {
@@ -148,7 +145,7 @@ public class Enemy4 : EnemyBase
                 Destroy(UbhObjectPool.Instance.gameObject);
             }
             CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage4/Wave6/Pattern6"), this.transform.position, Quaternion.identity) as GameObject;
-            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>())
             {
                 s.Ecstasy = Esct_Pts[2];
                 s.Damage = Damage_Pts[0];
@@ -161,8 +158,7 @@ public class Enemy4 : EnemyBase
 
         }
     }
-    override
-    public void Wave4()
+    public override void Wave4()
     {
         if (!initWave4)
         {
@@ -176,7 +172,7 @@ public class Enemy4 : EnemyBase
                 Destroy(UbhObjectPool.Instance.gameObject);
             }
             CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage5/Wave1/Pattern1"), this.transform.position, Quaternion.identity) as GameObject;
-            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>())
             {
                 s.Ecstasy = Esct_Pts[3];
                 s.Damage = Damage_Pts[0];
@@ -189,8 +185,7 @@ public class Enemy4 : EnemyBase
 
         }
     }
-    override
-    public void Wave5()
+    public override void Wave5()
     {
         if (!initWave5)
         {
@@ -204,7 +199,7 @@ public class Enemy4 : EnemyBase
                 Destroy(UbhObjectPool.Instance.gameObject);
             }
             CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage4/Wave2/Pattern2"), this.transform.position, Quaternion.identity) as GameObject;
-            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>())
             {
                 s.Ecstasy = Esct_Pts[4];
                 s.Damage = Damage_Pts[0];
@@ -217,8 +212,7 @@ public class Enemy4 : EnemyBase
 
         }
     }
-    override
-    public void Wave6()
+    public override void Wave6()
     {
         if (!initWave6)
         {
@@ -232,7 +226,7 @@ public class Enemy4 : EnemyBase
                 Destroy(UbhObjectPool.Instance.gameObject);
             }
             CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage6/Wave6/Pattern6"), this.transform.position, Quaternion.identity) as GameObject;
-            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>())
             {
                 s.Ecstasy = Esct_Pts[5];
                 s.Damage = Damage_Pts[0];

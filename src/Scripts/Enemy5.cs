@@ -5,11 +5,11 @@ public class Enemy5 : EnemyBase
 {
     private List<GameObject> _Prefabs;
 
-    private UnityEngine.Vector3 _InitPosition;
+    private Vector3 _InitPosition;
 
-    private UnityEngine.Vector3 _MovePosition;
+    private Vector3 _MovePosition;
 
-    private UnityEngine.Vector3 _TargetPosition;
+    private Vector3 _TargetPosition;
 
     void Awake()
     {
@@ -24,8 +24,7 @@ public class Enemy5 : EnemyBase
     public int[] Esct_Pts = new int[] { 92, 98, 104, 110, 116, 122 };
 
     public int[] Damage_Pts = new int[] { 92, 1};
-    override
-    public void Wave1()
+    public override void Wave1()
     {
         if (!initWave1)
         {
@@ -39,7 +38,7 @@ public class Enemy5 : EnemyBase
                 Destroy(UbhObjectPool.Instance.gameObject);
             }
             CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage4/Wave5/Pattern5"), this.transform.position, Quaternion.identity) as GameObject;
-            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>())
             {
                 s.Ecstasy = Esct_Pts[0];
                 s.Damage = Damage_Pts[0];
@@ -52,8 +51,7 @@ public class Enemy5 : EnemyBase
 
         }
     }
-    override
-    public void Wave2()
+    public override void Wave2()
     {
         if (!initWave2)
         {
@@ -66,7 +64,7 @@ public class Enemy5 : EnemyBase
                 Destroy(UbhObjectPool.Instance.gameObject);
             }
             CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage5/Wave3/Pattern3"), this.transform.position, Quaternion.identity) as GameObject;
-            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>())
             {
                 s.Ecstasy = Esct_Pts[1];
                 s.Damage = Damage_Pts[0];
@@ -79,8 +77,7 @@ public class Enemy5 : EnemyBase
 
         }
     }
-    override
-    public void Wave3()
+    public override void Wave3()
     {
         if (!initWave3)
         {
@@ -94,7 +91,7 @@ public class Enemy5 : EnemyBase
                 Destroy(UbhObjectPool.Instance.gameObject);
             }
             CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage6/Wave1/Pattern1"), this.transform.position, Quaternion.identity) as GameObject;
-            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>())
             {
                 s.Ecstasy = Esct_Pts[2];
                 s.Damage = Damage_Pts[0];
@@ -107,8 +104,7 @@ public class Enemy5 : EnemyBase
 
         }
     }
-    override
-    public void Wave4()
+    public override void Wave4()
     {
         if (!initWave4)
         {
@@ -122,7 +118,7 @@ public class Enemy5 : EnemyBase
                 Destroy(CurrentBulletHellObject);
             }
             CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage4/Wave4/Pattern4"), this.transform.position, Quaternion.identity) as GameObject;
-            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>())
             {
                 s.Ecstasy = Esct_Pts[3];
                 s.Damage = Damage_Pts[0];
@@ -137,8 +133,7 @@ public class Enemy5 : EnemyBase
 
 
     }
-    override
-    public void Wave5()
+    public override void Wave5()
     {
         if (!initWave5)
         {
@@ -151,10 +146,9 @@ public class Enemy5 : EnemyBase
                 Destroy(UbhObjectPool.Instance.gameObject);
             }
             CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage5/Wave4/Pattern4"), this.transform.position, Quaternion.identity) as GameObject;
-            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>())
             {
                 s.Ecstasy = Esct_Pts[4];
-                s.Damage = Damage_Pts[0];
                 s.Damage = Damage_Pts[0];
             }
         }
@@ -166,8 +160,7 @@ public class Enemy5 : EnemyBase
         }
 
     }
-    override
-    public void Wave6()
+    public override void Wave6()
     {
         if (!initWave6)
         {
@@ -182,7 +175,7 @@ public class Enemy5 : EnemyBase
                 Destroy(UbhObjectPool.Instance.gameObject);
             }
             CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage5/Wave5/Pattern5"), this.transform.position, Quaternion.identity) as GameObject;
-            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>())
             {
                 s.Ecstasy = Esct_Pts[5];
                 s.Damage = Damage_Pts[0];

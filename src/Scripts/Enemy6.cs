@@ -5,11 +5,11 @@ public class Enemy6 : EnemyBase
 {
     private List<GameObject> _Prefabs;
 
-    private UnityEngine.Vector3 _InitPosition;
+    private Vector3 _InitPosition;
 
-    private UnityEngine.Vector3 _MovePosition;
+    private Vector3 _MovePosition;
 
-    private UnityEngine.Vector3 _TargetPosition;
+    private Vector3 _TargetPosition;
 
     void Awake()
     {
@@ -25,8 +25,7 @@ public class Enemy6 : EnemyBase
 
     public int[] Damage_Pts = new int[] { 129, 1000};
 
-    override
-    public void Wave1()
+    public override void Wave1()
     {
         if (!initWave1)
         {
@@ -40,7 +39,7 @@ public class Enemy6 : EnemyBase
                 Destroy(UbhObjectPool.Instance.gameObject);
             }
             CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage5/Wave2/Pattern2"), this.transform.position, Quaternion.identity) as GameObject;
-            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>())
             {
                 s.Ecstasy = Esct_Pts[0];
                 s.Damage = Damage_Pts[0];
@@ -54,8 +53,7 @@ public class Enemy6 : EnemyBase
         }
 
     }
-    override
-    public void Wave2()
+    public override void Wave2()
     {
         if (!initWave2)
         {
@@ -69,7 +67,7 @@ public class Enemy6 : EnemyBase
                 Destroy(UbhObjectPool.Instance.gameObject);
             }
             CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage6/Wave2/Pattern2"), this.transform.position, Quaternion.identity) as GameObject;
-            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>())
             {
                 s.Ecstasy = Esct_Pts[1];
                 s.Damage = Damage_Pts[0];
@@ -83,8 +81,7 @@ public class Enemy6 : EnemyBase
         }
 
     }
-    override
-    public void Wave3()
+    public override void Wave3()
     {
         if (!initWave3)
         {
@@ -97,7 +94,7 @@ public class Enemy6 : EnemyBase
                 Destroy(UbhObjectPool.Instance.gameObject);
             }
             CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage6/Wave5/Pattern5"), this.transform.position, Quaternion.identity) as GameObject;
-            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>())
             {
                 s.Ecstasy = Esct_Pts[2];
                 s.Damage = Damage_Pts[0];
@@ -111,8 +108,7 @@ public class Enemy6 : EnemyBase
         }
 
     }
-    override
-    public void Wave4()
+    public override void Wave4()
     {
         if (!initWave4)
         {
@@ -127,7 +123,7 @@ public class Enemy6 : EnemyBase
                 Destroy(UbhObjectPool.Instance.gameObject);
             }
             CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage5/Wave6/Pattern6"), this.transform.position, Quaternion.identity) as GameObject;
-            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>())
             {
                 s.Ecstasy = Esct_Pts[3];
                 s.Damage = Damage_Pts[0];
@@ -142,8 +138,7 @@ public class Enemy6 : EnemyBase
 
 
     }
-    override
-    public void Wave5()
+    public override void Wave5()
     {
         if (!initWave5)
         {
@@ -157,7 +152,7 @@ public class Enemy6 : EnemyBase
                 Destroy(UbhObjectPool.Instance.gameObject);
             }
             CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage6/Wave3/Pattern3"), this.transform.position, Quaternion.identity) as GameObject;
-            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>())
             {
                 s.Ecstasy = Esct_Pts[4];
                 s.Damage = Damage_Pts[0];
@@ -170,8 +165,7 @@ public class Enemy6 : EnemyBase
 
         }
     }
-    override
-    public void Wave6()
+    public override void Wave6()
     {
         if (!initWave6)
         {
@@ -185,7 +179,7 @@ public class Enemy6 : EnemyBase
                 Destroy(UbhObjectPool.Instance.gameObject);
             }
             CurrentBulletHellObject = Instantiate(Resources.Load("Prefabs/Waves/stage6/Wave4/Pattern4"), this.transform.position, Quaternion.identity) as GameObject;
-            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>() as UbhBaseShot[])
+            foreach(var s in CurrentBulletHellObject.GetComponentsInChildren<UbhBaseShot>())
             {
                 s.Ecstasy = Esct_Pts[5];
                 s.Damage = Damage_Pts[0];

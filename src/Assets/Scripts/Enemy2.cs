@@ -136,14 +136,14 @@ public class Enemy2 : EnemyBase
                 for (int i = 0; i < 4; i++)
                 {
                     Vector3 v31 = new Vector3(lb.x, -0.5f, 1.0f);
-                    Vector3 v32 = new Vector3(rb.x, -0.5f, 1.0f); ;
-                    Vector3 v33 = new Vector3(lb.x, -0.25f, 1.0f); ;
-                    Vector3 v34 = new Vector3(rb.x, -0.25f, 1.0f); ;
+                    Vector3 v32 = new Vector3(rb.x, -0.5f, 1.0f);
+                    Vector3 v33 = new Vector3(lb.x, -0.25f, 1.0f);
+                    Vector3 v34 = new Vector3(rb.x, -0.25f, 1.0f);
                     if (v == 1)
                     {
                         v31 = new Vector3(lb.x, -0.125f, 1.0f);
                         v32 = new Vector3(rb.x, -0.125f, 1.0f);
-                        v33 = new Vector3(lb.x, -0.45f, 1.0f); ;
+                        v33 = new Vector3(lb.x, -0.45f, 1.0f);
                         v34 = new Vector3(rb.x, -0.45f, 1.0f);
                     }
 
@@ -288,8 +288,8 @@ public class Enemy2 : EnemyBase
                 if (Mathf.Abs(transform.position.x - _MovePosition.x) <= 0.01f) { transform.localPosition = _MovePosition; }
                 else
                 {
-                    if (transform.position.x - _MovePosition.x > 0.0f) { transform.Translate(new Vector3(-0.01f, 0.0f, ((0.0f))));}
-                    else { transform.Translate(new Vector3(0.01f, 0.0f, ((0.0f))));}
+                    if (transform.position.x - _MovePosition.x > 0.0f) { transform.Translate(new Vector3(-0.01f, 0.0f, 0.0f));}
+                    else { transform.Translate(new Vector3(0.01f, 0.0f, 0.0f));}
                 }
             }
 

@@ -487,7 +487,7 @@ public class Hero : MonoBehaviour
         Debug.Log("Bomb -> " + PlayerPrefs.GetInt("BombLevel_P", 0) + " x 10");
         Debug.Log("ALL -> " + PlayerPrefs.GetInt("ALL_P", 0) + " x 10");
 
-        MaxHp.Value = (int)(10 + (Instance.HPLevel.Value * 2) - 2);
+        MaxHp.Value = 10 + (Instance.HPLevel.Value * 2) - 2;
         Hp.Value = MaxHp.Value;
 
         Mp_UpPercent.Value = (MLevel.Value * 1);

@@ -19,7 +19,7 @@ public class EnemyAttackUbhAttachment : EnemyAttackBase
 	{
 		switch (DestroyMode)
 		{
-		case global::DestroyMode.BOTH:
+		case DestroyMode.BOTH:
 			UbhObjectPool.Instance.ReleaseGameObject(this.gameObject, true);
 			break;
 		case DestroyMode.UPPER:

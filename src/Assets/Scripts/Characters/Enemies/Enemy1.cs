@@ -192,8 +192,7 @@ public class Enemy1 : EnemyBase
 				{
 					GameObject atkObject = Instantiate(_Prefabs[1], transform.position, Quaternion.identity) as GameObject;
 					EnemyAttack atk = atkObject.GetComponent<EnemyAttack>();
-					Vector3 targetRand = _TargetPosition;
-					atk._Direction = targetRand;
+					atk._Direction = _TargetPosition;
 					atk._Direction = atk._Direction / atk._Direction.magnitude;
 					atk._Direction.Normalize();
 					atk.Speed = 1.5f;
