@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// job 13: the debug panel (--debug)
+/// the debug panel (--debug)
 public class DebugPanelTests
 {
     static string Field(string name)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// job 15: the menu decorations
+/// the menu decorations
 public class DecorationTests
 {
     static float Turn(string name)

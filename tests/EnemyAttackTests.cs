@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using Random = UnityEngine.Random;
 
-/// job 14: the enemies' attacks
+/// the enemies' attacks
 public class EnemyAttackTests
 {
     static T Spawn<T>(string prefab, float x, float y) where T : Component

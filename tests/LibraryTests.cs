@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// job 10: the library
+/// the library
 public class LibraryTests
 {
     static (string, Color, bool) Panel(int stage)

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// jobs 11 and 12: the present (reward movie) and the interstitial ad
+/// the present (reward movie) and the interstitial ad
 public class PresentAdTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// jobs 3 to 6 and the round's timer (issue 4)
+/// a round: start, damage, ecstasy, bomb, and the round's timer
 public class RoundTests
 {
     static GameObject Spawn(string prefab, float x, float y, long ecstasy = 0, long damage = 0)

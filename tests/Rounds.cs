@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 
-/// rounds ended at once (jobs 9–16): the menu reached, the count-up done; and what the game printed meanwhile
+/// rounds ended at once: the menu reached, the count-up done; and what the game printed meanwhile
 public static class Rounds
 {
     /// a returning player's round with the given saved values, ended by time up after the aura caught that much

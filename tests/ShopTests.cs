@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// job 9: the shop
+/// the shop
 public class ShopTests
 {
     [Fact]

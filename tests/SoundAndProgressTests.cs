@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// job 16: sound, and progress kept across starts
+/// sound, and progress kept across starts
 public class SoundAndProgressTests
 {
     internal static void TapThroughStory()

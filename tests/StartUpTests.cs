@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// job 1: Logo wipes a first player's data, restores shop prices from buy counts, loads the game scene
+/// Logo wipes a first player's data, restores shop prices from buy counts, loads the game scene
 public class StartUpTests
 {
     [Fact]

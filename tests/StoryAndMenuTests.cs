@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// jobs 7 and 8
+/// time up: the story of the newly reached waves, then the menu
 public class StoryAndMenuTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// job 2, and TutorialManager's rules
+/// the first play's tutorial, and TutorialManager's rules
 public class TutorialTests
 {
     static string Showing()
