@@ -184,7 +184,7 @@ public class Hero : MonoBehaviour
                 switch (x.AttackType)
                 {
                     case AttackType.HURT:
-                        int dNum = UnityEngine.Random.Range(0, 2);
+                        int dNum = UnityEngine.Random.Range(0, 3);
                         switch (dNum)
                         {
                             case 0:
@@ -286,7 +286,7 @@ public class Hero : MonoBehaviour
                 {
                     Count = 0;
 
-                    int pNum = UnityEngine.Random.Range(0, 8);
+                    int pNum = UnityEngine.Random.Range(0, 9);
 
                     switch (pNum)
                     {
@@ -404,7 +404,7 @@ public class Hero : MonoBehaviour
         IsBombable.SetValueAndForceNotify(false);
         image.Play("Hero_Bomb");
 
-        int Num = UnityEngine.Random.Range(0, 2);
+        int Num = UnityEngine.Random.Range(0, 3);
 
         switch (Num)
         {

@@ -35,7 +35,7 @@ public class InAdventureManager : MonoBehaviour {
     this._Shaker   = GetComponentInChildren<Animator>();
 
     this.UpdateAsObservable()
-        .Where(_ => Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began || Input.GetMouseButtonDown(0) && _Animator.GetBool("IsLibrary"))
+        .Where(_ => (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began || Input.GetMouseButtonDown(0)) && _Animator.GetBool("IsLibrary"))
         .Subscribe(x =>
     {
       switch (messages.Any())
