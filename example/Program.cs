@@ -22,16 +22,16 @@ public static class Program
             }
             switch (words[0])
             {
-                case "tap":
+                case "tap" when words.Length < 3 || float.TryParse(words[1], out _) && float.TryParse(words[2], out _):
                     Game.Tap(words.Length > 2 ? float.Parse(words[1]) : 0, words.Length > 2 ? float.Parse(words[2]) : 0);
                     break;
-                case "click":
+                case "click" when words.Length > 1:
                     Console.WriteLine(Game.Click(words[1]));
                     break;
-                case "type":
+                case "type" when words.Length > 1:
                     Console.WriteLine(Game.Type(words[1], words.Length > 2 ? words[2] : ""));
                     break;
-                case "wait":
+                case "wait" when words.Length < 2 || int.TryParse(words[1], out _):
                     Game.Wait(words.Length > 1 ? int.Parse(words[1]) : 1);
                     break;
                 case "show":
