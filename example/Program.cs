@@ -20,10 +20,12 @@ public static class Program
             {
                 continue;
             }
+            float x = 0, y = 0;
+            int frames = 1;
             switch (words[0])
             {
-                case "tap" when words.Length < 3 || float.TryParse(words[1], out _) && float.TryParse(words[2], out _):
-                    Game.Tap(words.Length > 2 ? float.Parse(words[1]) : 0, words.Length > 2 ? float.Parse(words[2]) : 0);
+                case "tap" when words.Length < 3 || float.TryParse(words[1], out x) && float.TryParse(words[2], out y):
+                    Game.Tap(x, y);
                     break;
                 case "click" when words.Length > 1:
                     Console.WriteLine(Game.Click(words[1]));
@@ -31,8 +33,8 @@ public static class Program
                 case "type" when words.Length > 1:
                     Console.WriteLine(Game.Type(words[1], words.Length > 2 ? words[2] : ""));
                     break;
-                case "wait" when words.Length < 2 || int.TryParse(words[1], out _):
-                    Game.Wait(words.Length > 1 ? int.Parse(words[1]) : 1);
+                case "wait" when words.Length < 2 || int.TryParse(words[1], out frames):
+                    Game.Wait(frames);
                     break;
                 case "show":
                     Console.Write(Game.Show());
